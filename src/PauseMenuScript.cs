@@ -5,7 +5,7 @@ public class PauseMenuScript : MonoBehaviour
 {
     public void ContinueGame()
     {
-    
+        FindObjectOfType<GameManager>().ContinueGame();
     }
     public void QuitGame()
     {
