@@ -145,8 +145,8 @@ public class LevelGenerator : MonoBehaviour
 
         float totalWeight = (easyWeight + mediumWeight + hardWeight);
 
-        // The draw lies between 1 and totalWeight inclusive.
-        float randomProb = Random.Range(1, totalWeight);
+        // The draw lies between 0 and totalWeight inclusive.
+        float randomProb = Random.Range(0, totalWeight);
         
         if (randomProb <= easyWeight)
         {
