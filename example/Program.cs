@@ -135,7 +135,7 @@ public static class Host
         var pc = Object.FindObjectOfType<PlayerController>();
         var gui = Object.FindObjectOfType<GUIScript>();
         var body = pc.GetComponent<Rigidbody2D>();
-        var queue = Object.FindObjectOfType<LevelGenerator>().existingSections.Where(t => t != null).ToArray();
+        var queue = Object.FindObjectOfType<LevelGenerator>().existingSections?.Where(t => t != null).ToArray() ?? new Transform[0];
         var minigame = "";
         var fuse = Object.FindObjectOfType<FuseGame>();
         var slider = Object.FindObjectOfType<SliderGame>();
