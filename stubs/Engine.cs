@@ -18,11 +18,12 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             Time.timeSinceLevelLoad += Time.deltaTime;
 
-            foreach (MonoBehaviour b in Scripts().Where(b => !b.started))
-            {
-                b.started = true;
-                b.Call("Start");
-            }
+            foreach (MonoBehaviour b in Object.FindObjectsOfType<MonoBehaviour>())
+                if (!b.started && Runs(b))
+                {
+                    b.started = true;
+                    b.Call("Start");
+                }
             if (Time.timeScale > 0)
             {
                 Send("FixedUpdate");
@@ -34,13 +35,13 @@ namespace UnityEngine
             SceneManagement.SceneManager.LoadPending();
         }
 
-        static IEnumerable<MonoBehaviour> Scripts() => Object.FindObjectsOfType<MonoBehaviour>()
-            .Where(b => b.enabled && !b.destroyed && b.gameObject.activeInHierarchy);
+        // Checked at each call, since earlier calls in the frame may destroy or hide an object.
+        static bool Runs(MonoBehaviour b) => b.enabled && !b.destroyed && b.gameObject.activeInHierarchy;
 
         static void Send(string message)
         {
-            foreach (MonoBehaviour b in Scripts().ToArray())
-                if (b.started && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy) b.Call(message);
+            foreach (MonoBehaviour b in Object.FindObjectsOfType<MonoBehaviour>())
+                if (b.started && Runs(b)) b.Call(message);
         }
     }
 
