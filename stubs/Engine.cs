@@ -54,7 +54,7 @@ namespace UnityEngine
         public static float timeScale = 1;
     }
 
-    public enum KeyCode { None, Space, P, Escape, R, JoystickButton0 }
+    public enum KeyCode { Space, P, Escape, R, JoystickButton0 }
 
     /// <summary>Answers what the host set for this frame. A key or button press lasts one frame; an axis holds until changed.</summary>
     public static class Input
