@@ -74,34 +74,46 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Kept in a plain file of key=value lines, so the values outlast the program.</summary>
+    /// <summary>
+    /// Kept in a plain file of key=value lines, so the values outlast the program. The file is read when filePath
+    /// changes and written when a value does.
+    /// </summary>
     public static class PlayerPrefs
     {
         public static string filePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "UnityStandIn", "PlayerPrefs.txt");
+        static string readFrom;
+        static Dictionary<string, int> values;
 
-        static Dictionary<string, int> Read() => File.Exists(filePath)
-            ? File.ReadAllLines(filePath).Select(l => l.Split('=')).ToDictionary(p => p[0], p => int.Parse(p[1]))
-            : new Dictionary<string, int>();
+        static Dictionary<string, int> Values()
+        {
+            if (readFrom != filePath)
+            {
+                values = File.Exists(filePath)
+                    ? File.ReadAllLines(filePath).Select(l => l.Split('=')).ToDictionary(p => p[0], p => int.Parse(p[1]))
+                    : new Dictionary<string, int>();
+                readFrom = filePath;
+            }
+            return values;
+        }
 
-        static void Write(Dictionary<string, int> values)
+        static void Write()
         {
             Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(filePath)));
             File.WriteAllLines(filePath, values.Select(p => p.Key + "=" + p.Value));
         }
 
-        public static int GetInt(string key, int defaultValue = 0) => Read().TryGetValue(key, out int v) ? v : defaultValue;
+        public static int GetInt(string key, int defaultValue = 0) => Values().TryGetValue(key, out int v) ? v : defaultValue;
 
         public static void SetInt(string key, int value)
         {
-            var values = Read();
+            if (Values().TryGetValue(key, out int old) && old == value) return;
             values[key] = value;
-            Write(values);
+            Write();
         }
 
         public static void DeleteKey(string key)
         {
-            var values = Read();
-            if (values.Remove(key)) Write(values);
+            if (Values().Remove(key)) Write();
         }
     }
 
