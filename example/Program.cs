@@ -123,6 +123,9 @@ public static class Host
         return null;
     }
 
+    /// <summary>A fuse is on when drawn turned by an odd number of quarter turns.</summary>
+    public static bool FuseOn(Transform fuse) => (int)Math.Round(fuse.localRotation.eulerAngles.z / 90) % 2 == 1;
+
     public static string Status()
     {
         string playing = "playing: " + string.Join(" ", Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying).Select(a => a.gameObject.name));
@@ -139,11 +142,10 @@ public static class Host
         var minigame = "";
         var fuse = Object.FindObjectOfType<FuseGame>();
         var slider = Object.FindObjectOfType<SliderGame>();
-        // A fuse is on when drawn turned by an odd number of quarter turns; the arrow stands at the focused one.
+        // The arrow stands at the focused fuse.
         if (fuse != null)
             minigame = " | fuse:" + string.Concat(fuse.fuses.Select(f =>
-                (Math.Abs(f.localPosition.y - fuse.arrow.localPosition.y) < 0.01f ? " >" : " ") +
-                ((int)Math.Round(f.localRotation.eulerAngles.z / 90) % 2 == 1 ? "on" : "off")));
+                (Math.Abs(f.localPosition.y - fuse.arrow.localPosition.y) < 0.01f ? " >" : " ") + (FuseOn(f) ? "on" : "off")));
         if (slider != null) minigame = $" | slider: arrow {slider.arrow.localPosition.y:F2}";
         return $"game t={Time.timeSinceLevelLoad:F2} | score {gui.scoreText.text} best {gui.highscoreText.text} | energy {pc.energybar.slider.value:F2}"
             + $" | player {pc.transform.position} rot {body.rotation:F1}{(pc.dead ? " dead" : "")} | timeScale {Time.timeScale}"

@@ -39,15 +39,13 @@ public abstract class GameTest : IDisposable
         return Find<DroneController>();
     }
 
-    protected static bool FuseOn(Transform fuse) => (int)Math.Round(fuse.localRotation.eulerAngles.z / 90) % 2 == 1;
-
     /// <summary>Turns on every fuse that is off, from the top down.</summary>
     protected static void SolveFuses()
     {
         var game = Find<FuseGame>();
         foreach (Transform fuse in game.fuses)
         {
-            if (!FuseOn(fuse)) Host.Run("key space");
+            if (!Host.FuseOn(fuse)) Host.Run("key space");
             if (Find<FuseGame>() == null) return;
             Host.Run("down");
         }

@@ -136,7 +136,7 @@ public class JobTests : GameTest
         Host.Run("frames 50");
         Host.Run("land");
         var game = Find<FuseGame>();
-        Assert.Contains(game.fuses, f => !FuseOn(f));
+        Assert.Contains(game.fuses, f => !Host.FuseOn(f));
         // The time eases from 6 toward 2 as difficulty grows.
         Assert.Equal(2 + 4 / (1 + Manager.GetDifficulty()), game.timeToSolve, 1);
 
@@ -144,9 +144,9 @@ public class JobTests : GameTest
         Assert.Equal(game.fuses[1].localPosition.y, game.arrow.localPosition.y);
         Host.Run("up");
         Assert.Equal(game.fuses[0].localPosition.y, game.arrow.localPosition.y);
-        bool wasOn = FuseOn(game.fuses[0]);
+        bool wasOn = Host.FuseOn(game.fuses[0]);
         Host.Run("key space");
-        Assert.NotEqual(wasOn, FuseOn(game.fuses[0]));
+        Assert.NotEqual(wasOn, Host.FuseOn(game.fuses[0]));
 
         SolveFuses();
         Assert.True(Manager.onDroneGameSuccess.isPlaying);
