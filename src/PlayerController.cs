@@ -103,7 +103,7 @@ public class PlayerController : MonoBehaviour
         if (!locked && !dead) {
             // Steering works only while energy is above 0. Positive horizontal input turns
             // clockwise.
-            rb.angularVelocity = (energy > 0 ? (rotationSpeed * -1 * Input.GetAxisRaw("Horizontal")) : 0) + (rb.rotation > rotationDecayTarget ? rotationDecay : -rotationDecayTarget);
+            rb.angularVelocity = (energy > 0 ? (rotationSpeed * -1 * Input.GetAxisRaw("Horizontal")) : 0) + (rb.rotation > rotationDecayTarget ? rotationDecay : -rotationDecay);
             rb.rotation = Mathf.Clamp(rb.rotation, minAngle, maxAngle);
 
             // Only left input drains energy, at energyFactor per second at full tilt.

@@ -49,6 +49,10 @@ public class JobTests : GameTest
         Host.Run("right 100");
         Assert.Equal(0.5f, Player.energy, 2);
         Assert.InRange(Player.GetComponent<Rigidbody2D>().rotation, -62, -58);
+
+        // Below the decay target the nose drifts back up at rotationDecay's rate, 20 degrees a second.
+        Host.Run("frames 10");
+        Assert.Equal(-56, Player.GetComponent<Rigidbody2D>().rotation, 1);
     }
 
     [Fact]
