@@ -50,7 +50,7 @@ public class DroneController : MonoBehaviour
     void OnTriggerEnter2D(Collider2D other)
     {
         PlayerController pc = other.gameObject.GetComponent<PlayerController>();
-        if (pc != null && !pc.dead)
+        if (pc != null && !pc.dead && !gameManager.InDroneGame())
         {
             if (tutorial != null) 
             {
