@@ -23,9 +23,9 @@ public class SliderGame : DroneGame
 
         startTime = Time.time;
         // Only y is randomised, placing the arrow anywhere on the track from -1 to 1.
-        Vector3 scale = arrow.localPosition;
-        scale.y = Random.value * 2 - 1;
-        arrow.localPosition = scale;
+        Vector3 pos = arrow.localPosition;
+        pos.y = Random.value * 2 - 1;
+        arrow.localPosition = pos;
 
         if (Random.value > 0.5) dir = true;
     }
