@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>One test a job of shared/JOBS.md, through the scenes that the example builds.</summary>
-public class JobTests : GameTest
+/// <summary>One test for each thing the game does, through the scenes that the example builds.</summary>
+public class FeatureTests : GameTest
 {
     [Fact]
     public void MainMenuPlaysItsSoundResetsTutorialsQuitsAndLoadsTheGame()
